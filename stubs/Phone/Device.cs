@@ -20,6 +20,7 @@ namespace Phone
     public class Device
     {
         private const int FramesPerSecond = 60;
+        private const string FaceDown = "face down";
         internal static TextWriter Screen;
         private readonly Assembly app;
         private long frame;
@@ -193,8 +194,6 @@ namespace Phone
             return drawn;
         }
 
-        private const string FaceDown = "face down";
-
         private static void Draw(UIElement element, double x, double y, List<UIElement> ancestors, List<Drawn> drawn)
         {
             if (element.Visibility != Visibility.Visible)
@@ -204,12 +203,15 @@ namespace Phone
             string text = element is TextBlock block ? block.Text : (element as ContentControl)?.Content as string;
             // A border round a picture is one tile, such as a card: its face is the text on it, if any shows.
             Panel picture = (element as Border)?.Child as Panel;
-            if (picture == null || !picture.Children.OfType<Image>().Any())
-                picture = null;
-            else
-                text = string.Concat(picture.Children.OfType<TextBlock>().Where(t => t.Visibility == Visibility.Visible).Select(t => t.Text)) is var face && face != "" ? face : FaceDown;
+            bool tile = picture != null && picture.Children.OfType<Image>().Any();
+            if (tile)
+            {
+                text = string.Concat(picture.Children.OfType<TextBlock>().Where(t => t.Visibility == Visibility.Visible).Select(t => t.Text));
+                if (text == "")
+                    text = FaceDown;
+            }
             drawn.Add(new Drawn { Element = element, X = x, Y = y, Text = text, Ancestors = ancestors });
-            if (picture == null)
+            if (!tile)
                 foreach (UIElement inner in element.Inner().OrderBy(e => e.ZIndex))
                     Draw(inner, x, y, ancestors.Append(element).ToList(), drawn);
         }

@@ -31,9 +31,9 @@ namespace Hearts.Tests
         // Runs one command and returns what it printed.
         public string Do(string command)
         {
-            int start = screen.GetStringBuilder().Length;
+            screen.GetStringBuilder().Clear();
             Device.Type(command);
-            return screen.ToString().Substring(start);
+            return screen.ToString();
         }
 
         public string Show()
@@ -98,7 +98,8 @@ namespace Hearts.Tests
                 foreach (string face in passed)
                     Do("tap " + face);
                 Do("tap Pass");
-                List<string> received = Hand(Seat(receivers[hand % 4])).Select(Face).ToList();
+                // The receiver may have led one of them at once.
+                List<string> received = Hand(Seat(receivers[hand % 4])).Concat(Field<CenterPiece>(Table, "centerPiece").GetCards()).Select(Face).ToList();
                 Assert.All(passed, face => Assert.Contains(face, received));
             }
             for (int i = 0; i < 500; i++)
