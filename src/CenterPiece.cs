@@ -277,8 +277,8 @@ namespace Hearts
             currentCard.border.Margin = new Thickness(x, y, 0, 0);
 
             // Arrival means within one step on both axes; exact equality would not be reached with
-            // fractional steps.
-            if (x > xDest-delta && x < xDest+delta && y > yDest-delta && y < yDest+delta)
+            // fractional steps. A card dropped on its spot has a zero step and has arrived.
+            if (delta == 0 || x > xDest-delta && x < xDest+delta && y > yDest-delta && y < yDest+delta)
             {
                 currentCard.Paint(layoutRoot, (int)x, (int)y, true, true);
                 // Cleared before the callback, because the callback may start the next card's

@@ -43,10 +43,8 @@ namespace System.Windows.Media
 
     public enum Stretch
     {
-        None,
         Fill,
-        Uniform,
-        UniformToFill
+        Uniform
     }
 
     public static class CompositionTarget

@@ -238,15 +238,13 @@ namespace System.Windows
     {
         Left,
         Center,
-        Right,
-        Stretch
+        Right
     }
 
     public enum VerticalAlignment
     {
         Top,
         Center,
-        Bottom,
-        Stretch
+        Bottom
     }
 }

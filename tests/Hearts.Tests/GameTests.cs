@@ -83,7 +83,8 @@ namespace Hearts.Tests
                 Assert.Contains(before, Shell.Mine(shell.Show()));
             }
             string legal = trick.Count == 0 ? "2♣" : mine.FirstOrDefault(f => f.EndsWith("♣")) ?? mine.First(f => f != "Q♠" && !f.EndsWith("♥"));
-            shell.Do("drag " + legal + " 200 400");
+            // Dropped right on my spot in the centre, it has no way left to slide.
+            shell.Do("drag " + legal + " 205 450");
             shell.Do("wait 1");
             Assert.Equal(4, Shell.Cards(shell.Show()).Count(c => c.Y < 620));
 
