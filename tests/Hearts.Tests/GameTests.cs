@@ -65,7 +65,7 @@ namespace Hearts.Tests
                 shell.Do("tap " + card.Face);
             shell.Do("tap Pass");
             Player me = shell.Seat("Me");
-            var seats = new[] { "Me", "West", "North", "East" }.Select(shell.Seat).ToList();
+            var seats = shell.Seats;
             var held = seats.ToDictionary(p => p, p => Shell.Hand(p).Select(Shell.Face).ToList());
             List<Card> trick = Shell.Field<CenterPiece>(shell.Table, "centerPiece").GetCards();
             shell.Do("wait 1");
@@ -104,7 +104,7 @@ namespace Hearts.Tests
             shell.Do("tap New Game");
             string screen = shell.PlayHand(0);
 
-            var seats = new[] { "Me", "West", "North", "East" }.Select(shell.Seat).ToList();
+            var seats = shell.Seats;
             int[] taken = seats.Select(p => (p.discard ?? new List<Card>()).Sum(c => c.suit == Suit.Hearts ? 1 : c.suit == Suit.Spades && c.value == 12 ? 13 : 0)).ToArray();
             int[] expected = taken.Contains(26) ? taken.Select(t => 26 - t).ToArray() : taken;
             List<int[]> scores = Scores(screen);

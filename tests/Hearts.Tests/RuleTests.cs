@@ -68,7 +68,7 @@ namespace Hearts.Tests
         private string ScoreHands(params string[][] hands)
         {
             var scoreboard = Shell.Field<Scoreboard>(table, "scoreBoard");
-            var seats = new[] { "Me", "West", "North", "East" }.Select(shell.Seat).ToList();
+            var seats = shell.Seats;
             foreach (string[] discards in hands)
             {
                 for (int i = 0; i < 4; i++)

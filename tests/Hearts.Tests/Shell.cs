@@ -48,6 +48,9 @@ namespace Hearts.Tests
             return Field<Player>(Table, name);
         }
 
+        // The four seats in the order they play: Me, West, North, East.
+        public List<Player> Seats => new[] { "Me", "West", "North", "East" }.Select(Seat).ToList();
+
         public static T Field<T>(object target, string name)
         {
             for (Type type = target.GetType(); ; type = type.BaseType)
