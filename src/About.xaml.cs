@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using System.Windows.Navigation;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Tasks;
 
@@ -13,6 +14,14 @@ namespace Hearts
         public AboutPage()
         {
             InitializeComponent();
+        }
+
+        // Back from the mail app or the store, the links open them again.
+        protected override void OnNavigatedTo(NavigationEventArgs e)
+        {
+            base.OnNavigatedTo(e);
+            m_EmailClicked = false;
+            m_RateClicked = false;
         }
 
         private void button1_Click(object sender, RoutedEventArgs e)

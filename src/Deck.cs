@@ -23,9 +23,9 @@ namespace Hearts
             }
 
             Random r = new Random();
-            // Each position is swapped with a random index drawn from the whole list.
+            // Each position is swapped with a random index drawn from itself to the end of the list.
             for (int i = 0; i < cardsToShuffle.Count;i++){
-                int index = r.Next(cardsToShuffle.Count);
+                int index = r.Next(i, cardsToShuffle.Count);
                 Card swap = cardsToShuffle[index];
                 cardsToShuffle[index] = cardsToShuffle[i];
                 cardsToShuffle[i] = swap;

@@ -22,6 +22,8 @@ namespace Phone
         private const int FramesPerSecond = 60;
         private const string FaceDown = "face down";
         internal static TextWriter Screen;
+        // The phone's own app that a task has opened over this one, till Back returns to it.
+        private static string away;
         private readonly Assembly app;
         private long frame;
 
@@ -38,6 +40,7 @@ namespace Phone
         {
             this.app = app;
             Screen = screen;
+            away = null;
             IsolatedStorageSettings.Open(storageFolder);
             CompositionTarget.Reset();
             DispatcherTimer.Reset();
@@ -74,7 +77,9 @@ namespace Phone
             double x = 0, y = 0;
             if (words.Length == 0)
                 return;
-            if (words[0] == "show" && words.Length == 1)
+            if (away != null && words[0] != "back")
+                Screen.WriteLine(away + " is open; back returns to the app");
+            else if (words[0] == "show" && words.Length == 1)
                 Guard(Show);
             else if (words[0] == "tap" && words.Length > 1)
                 Guard(() => Tap(string.Join(" ", words.Skip(1))));
@@ -159,9 +164,24 @@ namespace Phone
             }
         }
 
-        // The hardware Back key: back to the previous page, or, on the first page, the app closes.
+        // A task leaves the app for one of the phone's own.
+        internal static void Leave(string other)
+        {
+            away = other;
+            PhoneApplicationService.Current.RaiseDeactivated();
+        }
+
+        // The hardware Back key: from the phone's app back to this one's page, back to the previous page, or, on the
+        // first page, the app closes.
         private void Back()
         {
+            if (away != null)
+            {
+                away = null;
+                PhoneApplicationService.Current.RaiseActivated();
+                ((PhoneApplicationPage)PhoneApplicationFrame.Root.Content).RaiseNavigatedTo();
+                return;
+            }
             if (PhoneApplicationFrame.Root.CanGoBack)
             {
                 PhoneApplicationFrame.Root.GoBack();

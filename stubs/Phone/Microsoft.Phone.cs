@@ -13,6 +13,15 @@ namespace Microsoft.Phone.Controls
     public class PhoneApplicationPage : ContentControl
     {
         public NavigationService NavigationService { get; internal set; }
+
+        protected virtual void OnNavigatedTo(NavigationEventArgs e)
+        {
+        }
+
+        internal void RaiseNavigatedTo()
+        {
+            OnNavigatedTo(new NavigationEventArgs());
+        }
     }
 
     public class PhoneApplicationFrame : ContentControl
@@ -65,6 +74,7 @@ namespace Microsoft.Phone.Controls
             page.NavigationService = new NavigationService(this);
             Content = page;
             Navigated?.Invoke(this, new NavigationEventArgs());
+            page.RaiseNavigatedTo();
             page.RaiseLoaded();
         }
     }
@@ -153,6 +163,16 @@ namespace Microsoft.Phone.Shell
             Launching?.Invoke(this, new LaunchingEventArgs());
         }
 
+        internal void RaiseActivated()
+        {
+            Activated?.Invoke(this, new ActivatedEventArgs());
+        }
+
+        internal void RaiseDeactivated()
+        {
+            Deactivated?.Invoke(this, new DeactivatedEventArgs());
+        }
+
         internal void RaiseClosing()
         {
             Closing?.Invoke(this, new ClosingEventArgs());
@@ -171,6 +191,7 @@ namespace Microsoft.Phone.Tasks
         public void Show()
         {
             Device.Screen.WriteLine("mail app opens: To " + To + ", Subject \"" + Subject + "\", Body \"" + Body + "\"");
+            Device.Leave("the mail app");
         }
     }
 
@@ -179,6 +200,7 @@ namespace Microsoft.Phone.Tasks
         public void Show()
         {
             Device.Screen.WriteLine("store opens the app's review page");
+            Device.Leave("the store");
         }
     }
 }

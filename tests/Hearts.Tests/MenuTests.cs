@@ -52,15 +52,18 @@ namespace Hearts.Tests
         }
 
         [Fact]
-        public void AboutSendsFeedbackOnceRatesOnceAndGoesHome()
+        public void AboutSendsFeedbackAndRatesAgainAfterBackAndGoesHome()
         {
             var shell = new Shell();
             shell.Do("tap About");
 
-            Assert.Equal("mail app opens: To feedback@cardgames.example, Subject \"WP7 - Hearts: Feedback\", Body \"\"\n", shell.Do("tap Send feedback"));
-            Assert.Equal("", shell.Do("tap Send feedback"));
-            Assert.Equal("store opens the app's review page\n", shell.Do("tap Rate this app"));
-            Assert.Equal("", shell.Do("tap Rate this app"));
+            foreach (var (link, opens) in new[] { ("Send feedback", "mail app opens: To feedback@cardgames.example, Subject \"WP7 - Hearts: Feedback\", Body \"\"\n"), ("Rate this app", "store opens the app's review page\n") })
+            {
+                Assert.Equal(opens, shell.Do("tap " + link));
+                shell.Do("back");
+                Assert.Equal(opens, shell.Do("tap " + link));
+                shell.Do("back");
+            }
 
             shell.Do("tap Home");
             Assert.Contains("\"New Game\"", shell.Show());
