@@ -13,7 +13,7 @@ namespace PhoneHost
         {
             Console.InputEncoding = Encoding.UTF8;
             Console.OutputEncoding = Encoding.UTF8;
-            string storage = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "PhoneHost", "Hearts");
+            string storage = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "PhoneHost", "Hearts");
             return new Device(typeof(Hearts.App).Assembly, storage, Console.Out).Run(Console.In);
         }
     }
