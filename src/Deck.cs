@@ -15,7 +15,7 @@ namespace Hearts
             // Suits come from the enum values 0 through 3 and card values run from 2 to 14, which
             // gives 52 cards.
             for(int i=0;i<4;i++){
-                Suit suit = (Suit)(i);
+                Suit suit = (Suit)i;
                 for(int j=2;j<15;j++){
                     Card card = new Card(suit, j);
                     cardsToShuffle.Add(card);

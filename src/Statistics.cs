@@ -41,7 +41,7 @@ namespace Hearts
         {
             // Values are stored as boxed ints; the cast depends on the constructor having seeded
             // them.
-            int value = (int)(stats[key]);
+            int value = (int)stats[key];
 
             value++;
 

@@ -28,7 +28,7 @@ namespace Hearts
             Wins.Text = win.ToString();
             Games.Text = games.ToString();
             
-            double per = (double)win / (double)games;
+            double per = (double)win / games;
             if (games == 0)
                 per = 0.0;
             
