@@ -27,8 +27,6 @@ namespace Hearts
             // Phone-specific initialization
             InitializePhoneApplication();
 
-            // Runs only under a debugger, so in normal use the phone's idle detection is left as
-            // it is.
             if (System.Diagnostics.Debugger.IsAttached)
             {
                 // Prevent the screen from turning off while under the debugger by disabling
@@ -92,16 +90,12 @@ namespace Hearts
         // Do not add any additional code to this method
         private void InitializePhoneApplication()
         {
-            // Makes a second call return at once, so the frame and its handlers are never created
-            // twice.
             if (phoneApplicationInitialized)
                 return;
 
             // Create the frame but don't set it as RootVisual yet; this allows the splash
             // screen to remain active until the application is ready to render.
             RootFrame = new PhoneApplicationFrame();
-            // RootVisual is set only after the first navigation, so the splash screen stays up
-            // until the first page can render.
             RootFrame.Navigated += CompleteInitializePhoneApplication;
 
             // Handle navigation failures
