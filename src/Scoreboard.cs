@@ -82,7 +82,8 @@ namespace Hearts
             grid.Margin = new Thickness(0, 80, 0, 0);
             grid.Visibility = Visibility.Visible;
 
-            // The last paint's headers, rows and button go; the rule and the totals are kept and updated below
+            // The last paint's headers, rows and button go; the rule and the totals are kept and
+            // updated below.
             foreach (UIElement old in grid.Children.Except(new UIElement[] { rect, tscore1, tscore2, tscore3, tscore4 }).ToList())
                 grid.Children.Remove(old);
 
